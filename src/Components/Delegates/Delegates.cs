@@ -1,5 +1,4 @@
 using MeldeLia.Tools.Developer.Components.Model;
-using MeldeLia.Tools.Developer.SqlViews.SqlEditors;
 
 namespace MeldeLia.Tools.Developer.Components.Delegates
 {
