@@ -207,7 +207,7 @@ namespace MeldeLia.Tools.Developer.Components.Model
 				while(lStreamReader .Peek() != -1)
 				{
 					string lLine = lStreamReader.ReadLine(); 
-					lLine.Trim();
+					lLine = lLine.Trim();
 					//统计文件的总行数
 					aFileStat.LineCount ++;
 					//统计文件的有效代码的行数
