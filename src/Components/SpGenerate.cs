@@ -156,9 +156,8 @@ namespace MeldeLia.Tools.Developer.Components
 
             if (sbSpTemp.Length != 0)
             {
-                // Removes the last comma plus Environment.NewLine. The count of 3 assumes NewLine
-                // is two characters, as "\r\n" is on Windows.
-                sbSp.Append(sbSpTemp.Remove(sbSpTemp.Length - 3, 3));
+                // Removes the last comma plus Environment.NewLine, whatever the length of NewLine.
+                sbSp.Append(sbSpTemp.Remove(sbSpTemp.Length - Environment.NewLine.Length - 1, Environment.NewLine.Length + 1));
             }
             sbSp.Append(Environment.NewLine);
             sbSp.Append("AS");

@@ -589,8 +589,25 @@ namespace MeldeLia.Tools.Developer.Other
             this.RaiseCreateCodeForm(ScriptType.ActionConfig);
         }
 
+        /// <summary>
+        /// Reads the columns or parameters of the current node anew from the server, then lists
+        /// the node again.
+        /// </summary>
         private void toolBtnRefresh_Click(object sender, EventArgs e)
         {
+            if (this._currentNode.Tag is Microsoft.SqlServer.Management.Smo.Table)
+            {
+                (this._currentNode.Tag as Microsoft.SqlServer.Management.Smo.Table).Columns.Refresh();
+            }
+            else if (this._currentNode.Tag is Microsoft.SqlServer.Management.Smo.View)
+            {
+                (this._currentNode.Tag as Microsoft.SqlServer.Management.Smo.View).Columns.Refresh();
+            }
+            else if (this._currentNode.Tag is Microsoft.SqlServer.Management.Smo.StoredProcedure)
+            {
+                (this._currentNode.Tag as Microsoft.SqlServer.Management.Smo.StoredProcedure).Parameters.Refresh();
+            }
+            this.NodeProperty = this._currentNode;
         }
 
         /// <summary>
