@@ -13,9 +13,12 @@ if [ ${#need[@]} -gt 0 ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
 fi
 bash mariadb.sh
-if ! lpstat -r >/dev/null 2>&1; then
-    (service cups start || cupsd) >/dev/null 2>&1
-    sleep 1
+if ! lpstat -r | grep -q 'is running'; then
+    service cups start >/dev/null 2>&1 || cupsd
+    for i in $(seq 10); do
+        lpstat -r | grep -q 'is running' && break
+        sleep 1
+    done
 fi
 if ! lpstat -p PDF >/dev/null 2>&1; then
     lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd
