@@ -65,16 +65,14 @@ namespace MeldeLia.Tools.Developer.Other
             //
             // txtFolder
             //
-            txtFolder.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             txtFolder.Location = new Point(80, 10);
             txtFolder.Name = "txtFolder";
-            txtFolder.Size = new Size(330, 21);
+            txtFolder.Size = new Size(150, 21);
             txtFolder.TabIndex = 0;
             //
             // btnBrowse
             //
-            btnBrowse.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            btnBrowse.Location = new Point(416, 9);
+            btnBrowse.Location = new Point(236, 9);
             btnBrowse.Name = "btnBrowse";
             btnBrowse.Size = new Size(75, 23);
             btnBrowse.TabIndex = 1;
@@ -134,32 +132,32 @@ namespace MeldeLia.Tools.Developer.Other
             //
             // labFileCount
             //
-            labFileCount.Location = new Point(100, 101);
+            labFileCount.Location = new Point(10, 126);
             labFileCount.Name = "labFileCount";
-            labFileCount.Size = new Size(120, 16);
+            labFileCount.Size = new Size(100, 16);
             labFileCount.Text = "文件数：0";
             //
             // labTotalLineCount
             //
-            labTotalLineCount.Location = new Point(220, 101);
+            labTotalLineCount.Location = new Point(120, 126);
             labTotalLineCount.Name = "labTotalLineCount";
-            labTotalLineCount.Size = new Size(130, 16);
+            labTotalLineCount.Size = new Size(120, 16);
             labTotalLineCount.Text = "代码总行数：0";
             //
             // labSourceLineCount
             //
-            labSourceLineCount.Location = new Point(350, 101);
+            labSourceLineCount.Location = new Point(250, 126);
             labSourceLineCount.Name = "labSourceLineCount";
             labSourceLineCount.Size = new Size(140, 16);
             labSourceLineCount.Text = "有效代码行数：0";
             //
             // propertyGrid
             //
-            propertyGrid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
+            propertyGrid.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             propertyGrid.HelpVisible = false;
-            propertyGrid.Location = new Point(497, 9);
+            propertyGrid.Location = new Point(318, 9);
             propertyGrid.Name = "propertyGrid";
-            propertyGrid.Size = new Size(200, 380);
+            propertyGrid.Size = new Size(190, 110);
             propertyGrid.TabIndex = 7;
             propertyGrid.ToolbarVisible = false;
             //
@@ -168,17 +166,17 @@ namespace MeldeLia.Tools.Developer.Other
             dgvFiles.AllowUserToAddRows = false;
             dgvFiles.AllowUserToDeleteRows = false;
             dgvFiles.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            dgvFiles.Location = new Point(10, 125);
+            dgvFiles.Location = new Point(10, 146);
             dgvFiles.Name = "dgvFiles";
             dgvFiles.ReadOnly = true;
-            dgvFiles.Size = new Size(481, 264);
+            dgvFiles.Size = new Size(498, 243);
             dgvFiles.TabIndex = 8;
             //
             // CodeStatForm
             //
             AutoScaleDimensions = new SizeF(6F, 12F);
             AutoScaleMode = AutoScaleMode.Font;
-            ClientSize = new Size(707, 399);
+            ClientSize = new Size(518, 399);
             Controls.Add(labFolder);
             Controls.Add(txtFolder);
             Controls.Add(btnBrowse);
