@@ -124,6 +124,11 @@ namespace MdiTabControl
             }
             _tabs.TabPages.Remove(page);
             page.Dispose();
+            // Mono leaves the page that becomes selected hidden, so it is shown here.
+            if (_tabs.SelectedTab != null)
+            {
+                _tabs.SelectedTab.Show();
+            }
             _closeButton.Enabled = _tabs.TabPages.Count > 0;
         }
 
