@@ -32,6 +32,8 @@ namespace MeldeLia.Controls.Form.TextEditor.Document
             set
             {
                 editor.TextBox.Text = value ?? string.Empty;
+                // The caret starts at the top, so the first focus does not select the whole text.
+                editor.TextBox.Select(0, 0);
                 editor.RecordChange();
             }
         }
