@@ -71,7 +71,7 @@ namespace MdiTabControl
         }
 
         /// <summary>Closes the form on the selected tab; its tab goes once the form is disposed.</summary>
-        public void CloseSelectedTab()
+        private void CloseSelectedTab()
         {
             TabPage page = _tabs.SelectedTab;
             if (page != null && page.Tag is Form)
@@ -101,14 +101,6 @@ namespace MdiTabControl
             form.Dock = DockStyle.Fill;
             page.Controls.Add(form);
             form.TextChanged += (sender, e) => page.Text = form.Text;
-            // Close() may leave an embedded form undisposed; MainForm checks IsDisposed.
-            form.FormClosed += (sender, e) =>
-            {
-                if (!form.IsDisposed)
-                {
-                    form.Dispose();
-                }
-            };
             form.Disposed += (sender, e) => RemovePage(page);
             _tabs.TabPages.Add(page);
             _tabs.SelectedTab = page;

@@ -20,11 +20,6 @@ namespace Microsoft.SqlServer.Management.Smo
             _load = load;
         }
 
-        public int Count
-        {
-            get { return Items.Count; }
-        }
-
         public void Refresh()
         {
             _items = _load();
