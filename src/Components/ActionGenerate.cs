@@ -131,8 +131,6 @@ namespace MeldeLia.Tools.Developer.Components
                     dbType = "boolean";
                     break;
                 case "datetime":
-                // timestamp is grouped with the date types here.
-                case "timestamp":
                 case "smalldatetime":
                     dbType = "datetime";
                     break;
@@ -154,8 +152,7 @@ namespace MeldeLia.Tools.Developer.Components
                     dbType = "int16";
                     break;
                 case "tinyint":
-                    // tinyint is unsigned 0..255 but maps to "sbyte", a signed type.
-                    dbType = "sbyte";
+                    dbType = "byte";
                     break;
                 case "uniqueidentifier":
                     dbType = "guid";
@@ -163,6 +160,8 @@ namespace MeldeLia.Tools.Developer.Components
                 case "image":
                 case "binary":
                 case "varbinary":
+                // timestamp (rowversion) is an 8-byte binary row version, not a date.
+                case "timestamp":
                     dbType = "binary";
                     break;
                 case "sql_variant":

@@ -133,7 +133,6 @@ namespace MeldeLia.Tools.Developer.Components
                     type = "bool";
                     break;
                 case "datetime":
-                case "timestamp":
                 case "smalldatetime":
                     type = "DateTime";
                     break;
@@ -161,6 +160,8 @@ namespace MeldeLia.Tools.Developer.Components
                 case "image":
                 case "binary":
                 case "varbinary":
+                // timestamp (rowversion) is an 8-byte binary row version, not a date.
+                case "timestamp":
                     type = "byte[]";
                     break;
                 case "sql_variant":
