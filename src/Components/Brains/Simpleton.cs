@@ -36,8 +36,8 @@ namespace MeldeLia.Tools.Developer.Components.Brains
         /// </summary>
         public override bool IsSource(string aLine)
         {
-            // 去除制表符
-            aLine = aLine.Replace("\t", string.Empty);
+            // 去除制表符和首尾空格
+            aLine = aLine.Replace("\t", string.Empty).Trim();
             /// If we are currently tracking a multi-line comment,
             /// then see if this the end of tracking comment
             /// and return whether multi-line comments are counted.
