@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -292,11 +293,12 @@ namespace MeldeLia.Tools.Developer.Components
                     fStream = new FileStream(path, FileMode.CreateNew);
                     fStream.Close();
                 }
-                StreamWriter sw = new StreamWriter(path);
-                // For an empty tree GetXmlDocument returns null. The resulting exception is caught
-                // below and stored in Error.
-                this.GetXmlDocument().Save(sw);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(path))
+                {
+                    // For an empty tree GetXmlDocument returns null. The resulting exception is
+                    // caught below and stored in Error.
+                    this.GetXmlDocument().Save(sw);
+                }
             }
             catch (Exception ex)
             {
@@ -328,10 +330,8 @@ namespace MeldeLia.Tools.Developer.Components
 
             XmlElement xmlEl = GetTreeNodeXml(Nodes[0]);
             xmlDoc.AppendChild(xmlDoc.CreateElement(GetTreeNodeXml(Nodes[0]).Name));
-            // InnerText of the source covers all of its descendants' text. Setting it here
-            // replaces the root's content with one text node, and child elements are appended
-            // after it.
-            xmlDoc.DocumentElement.InnerText = xmlEl.InnerText;
+            // Only the root's own text nodes are copied; its child elements bring their own text.
+            xmlDoc.DocumentElement.InnerText = string.Concat(xmlEl.SelectNodes("text()").Cast<XmlNode>().Select(t => t.Value));
 
             for (int x = 0; x <= xmlEl.Attributes.Count - 1; x++)
             {
@@ -340,7 +340,8 @@ namespace MeldeLia.Tools.Developer.Components
                 xmlDoc.DocumentElement.Attributes.Append(xAttB);
             }
 
-            AddXmlNode(Nodes[0], xmlDoc.DocumentElement);
+            if (Nodes[0].Nodes.Count > 0)
+                AddXmlNode(Nodes[0], xmlDoc.DocumentElement);
             return xmlDoc;
         }
 
@@ -359,7 +360,8 @@ namespace MeldeLia.Tools.Developer.Components
                     XmlElement xEl = inXmlNode.OwnerDocument.CreateElement(s.Name);
 
                     XmlNode xN = inXmlNode.AppendChild(xEl);
-                    xN.InnerText = s.InnerText;
+                    // Only its own text nodes; its child elements bring their own text.
+                    xN.InnerText = string.Concat(s.SelectNodes("text()").Cast<XmlNode>().Select(t => t.Value));
 
                     for (int y = 0; y <= s.Attributes.Count - 1; y++)
                     {
@@ -377,8 +379,8 @@ namespace MeldeLia.Tools.Developer.Components
             }
             else
             {
-                // Reached only when the top call gets a root with no children, since recursion
-                // happens only for nodes that have them. It appends an attribute-only copy of that
+                // Not reached: GetXmlDocument passes only a root that has children, and recursion
+                // happens only for nodes that have them. It appends an attribute-only copy of the
                 // element under inXmlNode.
                 XmlElement xEl = (XmlElement)inTreeNode.Tag;
                 XmlElement xElC = inXmlNode.OwnerDocument.CreateElement(xEl.Name);
