@@ -77,6 +77,16 @@ namespace MeldeLia.Tools.Developer.Other
             {
                 this.labLoading.Visible = false;
                 this.pictureBox1.Visible = false;
+                // EndInvoke rethrows what the generation threw; the partial script is then dropped.
+                try
+                {
+                    ((MethodInvoker)result.AsyncState).EndInvoke(result);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("错误: " + ex.Message);
+                    return;
+                }
                 if (this._createCodeForm != null)
                 {
                     // Subscribers receive the live _sbScript buffer rather than a copy. Starting
@@ -359,7 +369,7 @@ namespace MeldeLia.Tools.Developer.Other
                     ActionGenerate generate2 = new ActionGenerate();
                     // This cast only succeeds if every selected object is a StoredProcedure. Any
                     // other tagged object causes CopyTo to throw, in which case CompleteInvoke
-                    // never hides the loading indicator. The XML button is enabled once the first
+                    // shows the error instead of a script. The XML button is enabled once the first
                     // matching selected item is a procedure.
                     Microsoft.SqlServer.Management.Smo.StoredProcedure[] array = new Microsoft.SqlServer.Management.Smo.StoredProcedure[this._selectObject.Count];
                     this._selectObject.CopyTo(array, 0);
@@ -498,6 +508,12 @@ namespace MeldeLia.Tools.Developer.Other
         /// </summary>
         private void RaiseCreateCodeForm(ScriptType scriptType)
         {
+            // The loading label stays shown while a run reads _selectObject and fills _sbScript,
+            // so another click is ignored until that run has completed.
+            if (this.labLoading.Visible)
+            {
+                return;
+            }
             this._scriptType = scriptType;
             this.labLoading.Visible = true;
             this.pictureBox1.Visible = true;
@@ -512,9 +528,9 @@ namespace MeldeLia.Tools.Developer.Other
                 }
             }
             // InvokeBuildScript runs on a thread-pool thread, and CompleteInvoke runs when it
-            // returns. The loading label and image stay visible until then.
+            // returns or throws. The loading label and image stay visible until then.
             MethodInvoker method = new MethodInvoker(this.InvokeBuildScript);
-            method.BeginInvoke(new AsyncCallback(this.CompleteInvoke), null);
+            method.BeginInvoke(new AsyncCallback(this.CompleteInvoke), method);
         }
 
         /// <summary>
