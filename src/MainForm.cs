@@ -486,16 +486,17 @@ namespace MeldeLia.Tools.Developer
             LoginForm loginForm = new LoginForm();
             if (loginForm.ShowDialog(this) == DialogResult.Yes)
             {
-                // A failure while reading the server is swallowed, so no server node is added and
-                // the tree stays as it was.
+                // A failure while reading the server is shown, and the tree stays as it was.
                 try
                 {
                     LoadServerTree(loginForm.svrLocal);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show("错误: " + ex.Message);
                 }
             }
+            loginForm.Dispose();
         }
 
         /// <summary>
@@ -524,6 +525,7 @@ namespace MeldeLia.Tools.Developer
         {
             AboutForm aboutForm = new AboutForm();
             aboutForm.ShowDialog(this);
+            aboutForm.Dispose();
         }
 
         private void toolMenuExit_Click(object sender, EventArgs e)

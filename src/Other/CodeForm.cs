@@ -277,10 +277,12 @@ namespace MeldeLia.Tools.Developer.Other
             {
                 try
                 {
-                    FileStream fs = new FileStream(ofd.FileName, FileMode.Open);
-                    byte[] bt = new byte[fs.Length];
-                    fs.Read(bt, 0, bt.Length);
-                    fs.Close();
+                    byte[] bt;
+                    using (FileStream fs = new FileStream(ofd.FileName, FileMode.Open))
+                    {
+                        bt = new byte[fs.Length];
+                        fs.Read(bt, 0, bt.Length);
+                    }
                     // Encoding.Default is the system ANSI code page. Save uses the same encoding,
                     // so a file opened and saved here keeps its bytes for text that page can
                     // represent.
@@ -318,11 +320,12 @@ namespace MeldeLia.Tools.Developer.Other
             try
             {
                 // FileMode.Create truncates an existing file before writing.
-                FileStream fs = new FileStream(currSavePath, FileMode.Create);
-                byte[] bt = Encoding.Default.GetBytes(textEditorControl.Document.TextContent);
-                fs.Write(bt, 0, bt.Length);
-                fs.Flush();
-                fs.Close();
+                using (FileStream fs = new FileStream(currSavePath, FileMode.Create))
+                {
+                    byte[] bt = Encoding.Default.GetBytes(textEditorControl.Document.TextContent);
+                    fs.Write(bt, 0, bt.Length);
+                    fs.Flush();
+                }
 
                 this.Text = Path.GetFileName(currSavePath);
             }
