@@ -52,7 +52,7 @@ namespace MeldeLia.Tools.Developer.Tests
         [Fact]
         public void EachRuleDecidesWhetherItsKindOfLineCounts()
         {
-            string[] lines = { "", "// single", "/// summary", "#region Rules", "#endregion" };
+            string[] lines = { "", "// single", "/// summary", "#region Rules", "#endregion", "    // indented with spaces" };
             Simpleton off = new Simpleton();
             foreach (string line in lines)
             {

@@ -38,6 +38,8 @@ namespace MeldeLia.Tools.Developer.Tests
             Assert.Contains("\t\t\t_Created = Created;" + NL, code);
             Assert.Contains("\t\tprivate bool _IsActive;" + NL, code);
             Assert.Contains("\t\tpublic DateTime Created" + NL, code);
+            // timestamp is SQL Server's binary row version.
+            Assert.Equal("byte[]", Reflect.Call(new CSharpGenerate(), "ChangeToCSharpType", "timestamp"));
 
             View view = _sample.Views.Single(v => v.Name == "CustomerOrders");
             code = new CSharpGenerate().Generate(view.Columns, view.Name);
@@ -66,6 +68,9 @@ namespace MeldeLia.Tools.Developer.Tests
             Assert.Equal(new[] { "@OrderCount", "output" }, new[] { output.GetAttribute("name"), output.GetAttribute("direction") });
             // date is not in the map and falls back to string.
             Assert.Equal("string", ((XmlElement)config.SelectSingleNode("//cmd[@id='ListOrdersSince']/param")).GetAttribute("type"));
+            // tinyint holds 0..255; timestamp is SQL Server's binary row version.
+            Assert.Equal("byte", Reflect.Call(new ActionGenerate(), "ChangeToDbType", "tinyint"));
+            Assert.Equal("binary", Reflect.Call(new ActionGenerate(), "ChangeToDbType", "timestamp"));
         }
 
         [Fact]
@@ -74,9 +79,10 @@ namespace MeldeLia.Tools.Developer.Tests
             ColumnCollection columns = Table("Customer").Columns;
             SqlGenerate generate = new SqlGenerate();
 
-            Assert.Contains("INSERT INTO [Customer] ( Id, Name, NickName, Email, IsActive, Created, Notes)" + NL
-                + "VALUES ( @Id, @Name, @NickName, @Email, @IsActive, @Created, @Notes)" + NL + "GO", generate.Generate(TSqlTypes.insert, columns, "Customer"));
-            Assert.Contains("UPDATE [Customer] SET  Id = @Id, Name = @Name, NickName = @NickName, Email = @Email, IsActive = @IsActive, Created = @Created, Notes = @Notes" + NL
+            // The identity column Id is neither inserted nor set, but it is the WHERE column.
+            Assert.Contains("INSERT INTO [Customer] ( Name, NickName, Email, IsActive, Created, Notes)" + NL
+                + "VALUES ( @Name, @NickName, @Email, @IsActive, @Created, @Notes)" + NL + "GO", generate.Generate(TSqlTypes.insert, columns, "Customer"));
+            Assert.Contains("UPDATE [Customer] SET  Name = @Name, NickName = @NickName, Email = @Email, IsActive = @IsActive, Created = @Created, Notes = @Notes" + NL
                 + "WHERE Id = @Id" + NL, generate.Generate(TSqlTypes.update, columns, "Customer"));
             Assert.Contains("DELETE [Customer]" + NL + "WHERE Id = @Id" + NL, generate.Generate(TSqlTypes.delete, columns, "Customer"));
             Assert.Contains("SELECT  Id, Name, NickName, Email, IsActive, Created, Notes" + NL + "FROM [Customer] WHERE Id = @Id" + NL,
@@ -93,7 +99,9 @@ namespace MeldeLia.Tools.Developer.Tests
             string insert = generate.Generate(StoredProcedureTypes.insert, columns, "Customer");
             Assert.Contains("DROP  Procedure  pr_Customer_insert" + NL + "GO" + NL + "CREATE PROCEDURE pr_Customer_insert" + NL
                 + "    @Id int," + NL + "    @Name varchar(50)," + NL, insert);
-            Assert.Contains("    @Notes text" + NL + "AS" + NL + "INSERT INTO [Customer] ( Id,", insert);
+            Assert.Contains("    @Notes text" + NL + "AS" + NL + "INSERT INTO [Customer] ( Name,", insert);
+            Assert.Contains("VALUES ( @Name,", insert);
+            Assert.Contains("AS" + NL + "UPDATE [Customer] SET  Name = @Name,", generate.Generate(StoredProcedureTypes.update, columns, "Customer"));
             Assert.Contains("    @Id int" + NL + "AS" + NL + "DELETE [Customer]" + NL + "WHERE Id = @Id" + NL,
                 generate.Generate(StoredProcedureTypes.delete, columns, "Customer"));
             Assert.Contains("CREATE PROCEDURE pr_Customer_list" + NL + NL + "AS" + NL + "SELECT  Id,",

@@ -65,6 +65,69 @@ namespace MeldeLia.Tools.Developer.Tests
         }
 
         [Fact]
+        public void ASecondClickWhileGeneratingIsIgnored()
+        {
+            int runs = 0;
+            _host.OnCreateCodeForm += (type, text) => runs++;
+            _host.NodeProperty = _tables;
+            SelectCustomer();
+
+            Reflect.Click(_host, "toolBtnBuildSQL_Click");
+            Reflect.Click(_host, "toolBtnBuildSQL_Click");
+            Pump(3);
+            Assert.Equal(1, runs);
+        }
+
+        [Fact]
+        public void AFailedGenerationIsShownAndOpensNoCodeTab()
+        {
+            bool called = false;
+            _host.OnCreateCodeForm += (type, text) => called = true;
+            _host.NodeProperty = _tables;
+            SelectCustomer();
+            string shown = null;
+            Timer closer = new Timer { Interval = 200 };
+            closer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.Modal)
+                    {
+                        shown = form.GetType().Name;
+                        form.Close();
+                        break;
+                    }
+                }
+            };
+            closer.Start();
+
+            // The XML config takes procedures only, so a table makes the generation throw.
+            Reflect.Click(_host, "toolBtnBuildXML_Click");
+            Pump(3);
+            closer.Dispose();
+            Assert.Equal("MessageBoxForm", shown);
+            Assert.False(called);
+            Assert.Equal(3, Reflect.Get<MdiTabControl.TabControl>(_main, "tabMain").TabPages.Count);
+        }
+
+        private void SelectCustomer()
+        {
+            foreach (ListViewItem item in List.Items)
+            {
+                item.Selected = item.Text == "Customer";
+            }
+        }
+
+        private static void Pump(int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+            }
+        }
+
+        [Fact]
         public void RefreshListsAColumnAddedAfterThePageWasOpened()
         {
             _host.NodeProperty = _tables.Nodes.Cast<TreeNode>().Single(n => n.Text == "Product");

@@ -77,6 +77,14 @@ namespace MeldeLia.Tools.Developer.Tests
             saved.Load(path);
             Assert.Equal("renamed", saved.SelectSingleNode("/project/folder[@name='a']/folder/@name").Value);
             Assert.Equal("text", saved.SelectSingleNode("/project/folder[@name='c']").InnerText);
+            Assert.Equal("text", saved.DocumentElement.InnerText);
+
+            // A root without child elements is saved as it is, with no copy of itself inside.
+            File.WriteAllText(path, "<project name=\"p\">text</project>");
+            Assert.True(tree.LoadXml(path));
+            Assert.True(tree.SaveXmlToDisk(path));
+            saved.Load(path);
+            Assert.Equal("<project name=\"p\">text</project>", saved.DocumentElement.OuterXml);
         }
 
         [Fact]
