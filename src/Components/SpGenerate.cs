@@ -125,14 +125,18 @@ namespace MeldeLia.Tools.Developer.Components
                     case StoredProcedureTypes.insert:
                         // The server gives an identity column its value, so it is not inserted.
                         if (field.Identity)
+                        {
                             break;
+                        }
                         sbSqlWhere.AppendFormat(" @{0},", field.Name);
                         sbSqlTable.AppendFormat(" {0},", field.Name);
                         break;
                     case StoredProcedureTypes.update:
                         // An identity column cannot be updated; it may still be the WHERE column.
                         if (!field.Identity)
+                        {
                             sbSqlTable.AppendFormat(" {0} = @{0},", field.Name);
+                        }
                         // Only the first key, identity or foreign key column is used, so the
                         // procedure filters on a single column.
                         if (sbSqlWhereEnd.Length == 0)

@@ -58,14 +58,18 @@ namespace MeldeLia.Tools.Developer.Components
                         case TSqlTypes.insert:
                             // The server gives an identity column its value, so it is not inserted.
                             if (field.Identity)
+                            {
                                 break;
+                            }
                             sbSqlTable.AppendFormat(" @{0},", field.Name);
                             sbSqlWhere.AppendFormat(" {0},", field.Name);
                             break;
                         case TSqlTypes.update:
                             // An identity column cannot be updated; it may still be the WHERE column.
                             if (!field.Identity)
+                            {
                                 sbSqlWhere.AppendFormat(" {0} = @{0},", field.Name);
+                            }
                             // The length check keeps only the first key or identity column, so the
                             // generated statement has at most one WHERE condition.
                             if (sbSqlTable.Length == 0 &&
