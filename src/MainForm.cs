@@ -21,7 +21,7 @@ namespace MeldeLia.Tools.Developer
         private ToolStripSeparator toolStripSeparator;
         private ToolStripMenuItem toolMenuExit;
         private ToolStripMenuItem toolMenuTools;
-        private ToolStripMenuItem boolMenuCodeStat;
+        private ToolStripMenuItem toolMenuCodeStat;
         private ToolStripMenuItem toolMenuProjectCreate;
         private ToolStripMenuItem toolMenuHelp;
         private ToolStripMenuItem toolMenuAbout;
@@ -80,7 +80,7 @@ namespace MeldeLia.Tools.Developer
             toolStripSeparator = new ToolStripSeparator();
             toolMenuExit = new ToolStripMenuItem();
             toolMenuTools = new ToolStripMenuItem();
-            boolMenuCodeStat = new ToolStripMenuItem();
+            toolMenuCodeStat = new ToolStripMenuItem();
             toolMenuProjectCreate = new ToolStripMenuItem();
             toolMenuHelp = new ToolStripMenuItem();
             toolMenuAbout = new ToolStripMenuItem();
@@ -150,19 +150,19 @@ namespace MeldeLia.Tools.Developer
             // toolMenuTools
             //
             toolMenuTools.DropDownItems.AddRange(new ToolStripItem[] {
-                boolMenuCodeStat,
+                toolMenuCodeStat,
                 toolMenuProjectCreate });
             toolMenuTools.Name = "toolMenuTools";
             toolMenuTools.Size = new Size(59, 20);
             toolMenuTools.Text = "工具(&T)";
             //
-            // boolMenuCodeStat
+            // toolMenuCodeStat
             //
-            boolMenuCodeStat.Image = Properties.Resources.stat;
-            boolMenuCodeStat.Name = "boolMenuCodeStat";
-            boolMenuCodeStat.Size = new Size(160, 22);
-            boolMenuCodeStat.Text = "代码统计(&S)";
-            boolMenuCodeStat.Click += new EventHandler(boolMenuCodeStat_Click);
+            toolMenuCodeStat.Image = Properties.Resources.stat;
+            toolMenuCodeStat.Name = "toolMenuCodeStat";
+            toolMenuCodeStat.Size = new Size(160, 22);
+            toolMenuCodeStat.Text = "代码统计(&S)";
+            toolMenuCodeStat.Click += new EventHandler(toolMenuCodeStat_Click);
             //
             // toolMenuProjectCreate
             //
@@ -379,14 +379,14 @@ namespace MeldeLia.Tools.Developer
             _hostForm.NodeProperty = serverNode;
         }
 
-        private void LoadTableTree(Database dbTable, TreeNode dbNode)
+        private void LoadTableTree(Database database, TreeNode dbNode)
         {
             TreeNode tablesNode = new TreeNode("数据表", 5, 5);
             TreeNode systemNode = new TreeNode("系统数据表", 5, 5);
-            tablesNode.Tag = dbTable.Tables;
+            tablesNode.Tag = database.Tables;
             tablesNode.Nodes.Add(systemNode);
 
-            foreach (Table table in dbTable.Tables)
+            foreach (Table table in database.Tables)
             {
                 TreeNode node = new TreeNode(table.Name, 6, 6);
                 node.Tag = table;
@@ -405,14 +405,14 @@ namespace MeldeLia.Tools.Developer
             dbNode.Nodes.Add(tablesNode);
         }
 
-        private void LoadProcedureTree(Database dbTable, TreeNode dbNode)
+        private void LoadProcedureTree(Database database, TreeNode dbNode)
         {
             TreeNode proceduresNode = new TreeNode("存储过程", 5, 5);
             TreeNode systemNode = new TreeNode("系统存储过程", 5, 5);
-            proceduresNode.Tag = dbTable.StoredProcedures;
+            proceduresNode.Tag = database.StoredProcedures;
             proceduresNode.Nodes.Add(systemNode);
 
-            foreach (StoredProcedure procedure in dbTable.StoredProcedures)
+            foreach (StoredProcedure procedure in database.StoredProcedures)
             {
                 TreeNode node = new TreeNode(procedure.Name, 7, 7);
                 node.Tag = procedure;
@@ -429,14 +429,14 @@ namespace MeldeLia.Tools.Developer
             dbNode.Nodes.Add(proceduresNode);
         }
 
-        private void LoadViewTree(Database dbTable, TreeNode dbNode)
+        private void LoadViewTree(Database database, TreeNode dbNode)
         {
             TreeNode viewsNode = new TreeNode("数据视图", 5, 5);
             TreeNode systemNode = new TreeNode("系统数据视图", 5, 5);
-            viewsNode.Tag = dbTable.Views;
+            viewsNode.Tag = database.Views;
             viewsNode.Nodes.Add(systemNode);
 
-            foreach (Microsoft.SqlServer.Management.Smo.View view in dbTable.Views)
+            foreach (Microsoft.SqlServer.Management.Smo.View view in database.Views)
             {
                 TreeNode node = new TreeNode(view.Name, 8, 8);
                 node.Tag = view;
@@ -503,7 +503,7 @@ namespace MeldeLia.Tools.Developer
         /// This does nothing while the page is still open; it only recreates the page after its tab
         /// was closed.
         /// </summary>
-        private void boolMenuCodeStat_Click(object sender, EventArgs e)
+        private void toolMenuCodeStat_Click(object sender, EventArgs e)
         {
             if (_codeStatForm.IsDisposed)
             {
@@ -558,7 +558,7 @@ namespace MeldeLia.Tools.Developer
             }
             else if (e.ClickedItem == toolBtnCodeStat)
             {
-                boolMenuCodeStat_Click(null, null);
+                toolMenuCodeStat_Click(null, null);
             }
             else if (e.ClickedItem == toolBtnProjectCreate)
             {

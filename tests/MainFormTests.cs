@@ -18,7 +18,7 @@ namespace MeldeLia.Tools.Developer.Tests
                 Assert.Equal(3, tabs.TabPages.Count);
                 CodeStatForm first = Reflect.Get<CodeStatForm>(main, "_codeStatForm");
 
-                Reflect.Click(main, "boolMenuCodeStat_Click");
+                Reflect.Click(main, "toolMenuCodeStat_Click");
                 Assert.Equal(3, tabs.TabPages.Count);
 
                 first.Close();
@@ -26,8 +26,8 @@ namespace MeldeLia.Tools.Developer.Tests
                 Assert.True(first.IsDisposed);
                 Assert.Equal(2, tabs.TabPages.Count);
 
-                Reflect.Click(main, "boolMenuCodeStat_Click");
-                Reflect.Click(main, "boolMenuCodeStat_Click");
+                Reflect.Click(main, "toolMenuCodeStat_Click");
+                Reflect.Click(main, "toolMenuCodeStat_Click");
                 Assert.Equal(3, tabs.TabPages.Count);
                 Assert.False(Reflect.Get<CodeStatForm>(main, "_codeStatForm").IsDisposed);
             }
