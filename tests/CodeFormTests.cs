@@ -33,10 +33,10 @@ namespace MeldeLia.Tools.Developer.Tests
                 TextBox box = (TextBox)editor.Controls[0];
 
                 box.Select(9, 3);
-                Reflect.Click(form, "toolBtnU_Click");
+                Reflect.Click(form, "toolBtnCut_Click");
                 Assert.Equal("ORDER BY y", editor.Document.TextContent);
                 box.Select(10, 0);
-                Reflect.Click(form, "toolBtnP_Click");
+                Reflect.Click(form, "toolBtnPaste_Click");
                 Assert.Equal("ORDER BY yx, ", editor.Document.TextContent);
 
                 Reflect.Click(form, "toolBtnUndo_Click");

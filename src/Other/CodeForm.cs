@@ -14,9 +14,9 @@ namespace MeldeLia.Tools.Developer.Other
         private ToolStripButton toolBtnSave;
         private ToolStripButton toolBtnPrint;
         private ToolStripSeparator toolStripSeparator;
-        private ToolStripButton toolBtnU;
-        private ToolStripButton toolBtnC;
-        private ToolStripButton toolBtnP;
+        private ToolStripButton toolBtnCut;
+        private ToolStripButton toolBtnCopy;
+        private ToolStripButton toolBtnPaste;
         private MeldeLia.Controls.Form.TextEditor.TextEditorControl textEditorControl;
         private GroupBox groupBox;
         private ToolStripSeparator toolStripSeparator1;
@@ -46,9 +46,9 @@ namespace MeldeLia.Tools.Developer.Other
             this.toolBtnSave = new System.Windows.Forms.ToolStripButton();
             this.toolBtnPrint = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator = new System.Windows.Forms.ToolStripSeparator();
-            this.toolBtnU = new System.Windows.Forms.ToolStripButton();
-            this.toolBtnC = new System.Windows.Forms.ToolStripButton();
-            this.toolBtnP = new System.Windows.Forms.ToolStripButton();
+            this.toolBtnCut = new System.Windows.Forms.ToolStripButton();
+            this.toolBtnCopy = new System.Windows.Forms.ToolStripButton();
+            this.toolBtnPaste = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.toolBtnUndo = new System.Windows.Forms.ToolStripButton();
             this.toolBtnRedo = new System.Windows.Forms.ToolStripButton();
@@ -66,9 +66,9 @@ namespace MeldeLia.Tools.Developer.Other
             this.toolBtnSave,
             this.toolBtnPrint,
             this.toolStripSeparator,
-            this.toolBtnU,
-            this.toolBtnC,
-            this.toolBtnP,
+            this.toolBtnCut,
+            this.toolBtnCopy,
+            this.toolBtnPaste,
             this.toolStripSeparator1,
             this.toolBtnUndo,
             this.toolBtnRedo});
@@ -113,35 +113,35 @@ namespace MeldeLia.Tools.Developer.Other
             this.toolStripSeparator.Name = "toolStripSeparator";
             this.toolStripSeparator.Size = new System.Drawing.Size(6, 25);
             // 
-            // toolBtnU
+            // toolBtnCut
             // 
-            this.toolBtnU.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolBtnU.Image = ((System.Drawing.Image)(resources.GetObject("toolBtnU.Image")));
-            this.toolBtnU.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolBtnU.Name = "toolBtnU";
-            this.toolBtnU.Size = new System.Drawing.Size(23, 22);
-            this.toolBtnU.Text = "剪切(&U)";
-            this.toolBtnU.Click += new System.EventHandler(this.toolBtnU_Click);
+            this.toolBtnCut.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.toolBtnCut.Image = ((System.Drawing.Image)(resources.GetObject("toolBtnCut.Image")));
+            this.toolBtnCut.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.toolBtnCut.Name = "toolBtnCut";
+            this.toolBtnCut.Size = new System.Drawing.Size(23, 22);
+            this.toolBtnCut.Text = "剪切(&U)";
+            this.toolBtnCut.Click += new System.EventHandler(this.toolBtnCut_Click);
             // 
-            // toolBtnC
+            // toolBtnCopy
             // 
-            this.toolBtnC.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolBtnC.Image = ((System.Drawing.Image)(resources.GetObject("toolBtnC.Image")));
-            this.toolBtnC.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolBtnC.Name = "toolBtnC";
-            this.toolBtnC.Size = new System.Drawing.Size(23, 22);
-            this.toolBtnC.Text = "复制(&C)";
-            this.toolBtnC.Click += new System.EventHandler(this.toolBtnC_Click);
+            this.toolBtnCopy.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.toolBtnCopy.Image = ((System.Drawing.Image)(resources.GetObject("toolBtnCopy.Image")));
+            this.toolBtnCopy.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.toolBtnCopy.Name = "toolBtnCopy";
+            this.toolBtnCopy.Size = new System.Drawing.Size(23, 22);
+            this.toolBtnCopy.Text = "复制(&C)";
+            this.toolBtnCopy.Click += new System.EventHandler(this.toolBtnCopy_Click);
             // 
-            // toolBtnP
+            // toolBtnPaste
             // 
-            this.toolBtnP.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolBtnP.Image = ((System.Drawing.Image)(resources.GetObject("toolBtnP.Image")));
-            this.toolBtnP.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolBtnP.Name = "toolBtnP";
-            this.toolBtnP.Size = new System.Drawing.Size(23, 22);
-            this.toolBtnP.Text = "粘贴(&P)";
-            this.toolBtnP.Click += new System.EventHandler(this.toolBtnP_Click);
+            this.toolBtnPaste.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.toolBtnPaste.Image = ((System.Drawing.Image)(resources.GetObject("toolBtnPaste.Image")));
+            this.toolBtnPaste.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.toolBtnPaste.Name = "toolBtnPaste";
+            this.toolBtnPaste.Size = new System.Drawing.Size(23, 22);
+            this.toolBtnPaste.Text = "粘贴(&P)";
+            this.toolBtnPaste.Click += new System.EventHandler(this.toolBtnPaste_Click);
             // 
             // toolStripSeparator1
             // 
@@ -353,7 +353,7 @@ namespace MeldeLia.Tools.Developer.Other
             }
         }
 
-        private void toolBtnU_Click(object sender, EventArgs e)
+        private void toolBtnCut_Click(object sender, EventArgs e)
         {
             // With no selection, the clipboard is left untouched.
             if (textEditorControl.ActiveTextAreaControl.SelectionManager.SelectionCollection.Count > 0)
@@ -363,7 +363,7 @@ namespace MeldeLia.Tools.Developer.Other
             }
         }
 
-        private void toolBtnC_Click(object sender, EventArgs e)
+        private void toolBtnCopy_Click(object sender, EventArgs e)
         {
             if (textEditorControl.ActiveTextAreaControl.SelectionManager.SelectionCollection.Count > 0)
             {
@@ -371,7 +371,7 @@ namespace MeldeLia.Tools.Developer.Other
             }
         }
 
-        private void toolBtnP_Click(object sender, EventArgs e)
+        private void toolBtnPaste_Click(object sender, EventArgs e)
         {
             if (textEditorControl.ActiveTextAreaControl.SelectionManager.SelectionCollection.Count > 0)
             {
