@@ -106,10 +106,10 @@ namespace MeldeLia.Tools.Developer.Components
         /// Matches the SQL type name case-insensitively; any name not listed, such as xml or date,
         /// falls back to "string".
         /// </summary>
-        private string ChangeToDbType(string sqlBbType)
+        private string ChangeToDbType(string sqlDbType)
         {
             string dbType = string.Empty;
-            switch (sqlBbType.ToLower())
+            switch (sqlDbType.ToLower())
             {
                 case "int":
                     dbType = "int32";

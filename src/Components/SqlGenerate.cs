@@ -11,8 +11,8 @@ namespace MeldeLia.Tools.Developer.Components
         public string Generate(TSqlTypes sqltypeGenerate, ColumnCollection colsFields, string sTableName)
         {
             StringBuilder sbSql = new StringBuilder();
-            StringBuilder sbSqlTable = new StringBuilder();
             StringBuilder sbSqlWhere = new StringBuilder();
+            StringBuilder sbSqlTable = new StringBuilder();
 
             // Passed as the params array of AppendFormat, so {0} is the table name and {1} the
             // enum name. For example, table Users and insert give "Users_insert".
@@ -27,23 +27,23 @@ namespace MeldeLia.Tools.Developer.Components
             sbSql.AppendFormat("--时间：{0} {1}", DateTime.Now.ToString(), Environment.NewLine);
             sbSql.AppendFormat("------------------------------------{0}", Environment.NewLine);
 
-            // sbSqlWhere receives the statement head and the column list. sbSqlTable receives the
+            // sbSqlTable receives the statement head and the column list. sbSqlWhere receives the
             // VALUES list for insert, or the WHERE clause for the other types.
             switch (sqltypeGenerate)
             {
                 case TSqlTypes.insert:
-                    sbSqlWhere.AppendFormat("INSERT INTO [{0}] (", sTableName);
-                    sbSqlTable.Append("VALUES (");
+                    sbSqlTable.AppendFormat("INSERT INTO [{0}] (", sTableName);
+                    sbSqlWhere.Append("VALUES (");
                     break;
                 case TSqlTypes.update:
-                    sbSqlWhere.AppendFormat("UPDATE [{0}] SET ", sTableName);
+                    sbSqlTable.AppendFormat("UPDATE [{0}] SET ", sTableName);
                     break;
                 case TSqlTypes.delete:
-                    sbSqlWhere.AppendFormat("DELETE [{0}] ", sTableName);
+                    sbSqlTable.AppendFormat("DELETE [{0}] ", sTableName);
                     break;
                 case TSqlTypes.get:
                 case TSqlTypes.list:
-                    sbSqlWhere.Append("SELECT ");
+                    sbSqlTable.Append("SELECT ");
                     break;
             }
 
@@ -61,34 +61,34 @@ namespace MeldeLia.Tools.Developer.Components
                             {
                                 break;
                             }
-                            sbSqlTable.AppendFormat(" @{0},", field.Name);
-                            sbSqlWhere.AppendFormat(" {0},", field.Name);
+                            sbSqlWhere.AppendFormat(" @{0},", field.Name);
+                            sbSqlTable.AppendFormat(" {0},", field.Name);
                             break;
                         case TSqlTypes.update:
                             // An identity column cannot be updated; it may still be the WHERE column.
                             if (!field.Identity)
                             {
-                                sbSqlWhere.AppendFormat(" {0} = @{0},", field.Name);
+                                sbSqlTable.AppendFormat(" {0} = @{0},", field.Name);
                             }
                             // The length check keeps only the first key or identity column, so the
                             // generated statement has at most one WHERE condition.
-                            if (sbSqlTable.Length == 0 &&
+                            if (sbSqlWhere.Length == 0 &&
                                 (field.InPrimaryKey || field.Identity))
                             {
-                                sbSqlTable.AppendFormat("WHERE {0} = @{0}", field.Name);
+                                sbSqlWhere.AppendFormat("WHERE {0} = @{0}", field.Name);
                             }
                             break;
                         case TSqlTypes.get:
-                            sbSqlWhere.AppendFormat(" {0},", field.Name);
+                            sbSqlTable.AppendFormat(" {0},", field.Name);
                             // Unlike update, get also accepts a foreign key column as the filter.
-                            if (sbSqlTable.Length == 0 &&
+                            if (sbSqlWhere.Length == 0 &&
                                 (field.InPrimaryKey || field.Identity || field.IsForeignKey))
                             {
-                                sbSqlTable.AppendFormat("WHERE {0} = @{0}", field.Name);
+                                sbSqlWhere.AppendFormat("WHERE {0} = @{0}", field.Name);
                             }
                             break;
                         case TSqlTypes.list:
-                            sbSqlWhere.AppendFormat(" {0},", field.Name);
+                            sbSqlTable.AppendFormat(" {0},", field.Name);
                             break;
                     }
                 }
@@ -98,7 +98,7 @@ namespace MeldeLia.Tools.Developer.Components
                     // has none, the DELETE has no WHERE clause.
                     if (field.InPrimaryKey || field.Identity)
                     {
-                        sbSqlTable.AppendFormat("WHERE {0} = @{0}", field.Name);
+                        sbSqlWhere.AppendFormat("WHERE {0} = @{0}", field.Name);
                         break;
                     }
                 }
@@ -106,7 +106,7 @@ namespace MeldeLia.Tools.Developer.Components
 
             // The trailing character removed is the comma after the last column. For delete it is
             // the space after the table name, because delete never appends columns here.
-            sbSql.Append(sbSqlWhere.Remove(sbSqlWhere.Length - 1, 1));
+            sbSql.Append(sbSqlTable.Remove(sbSqlTable.Length - 1, 1));
             switch (sqltypeGenerate)
             {
                 case TSqlTypes.insert:
@@ -115,20 +115,20 @@ namespace MeldeLia.Tools.Developer.Components
                     // closing parenthesis.
                     sbSql.Append(")");
                     sbSql.Append(Environment.NewLine);
-                    sbSql.Append(sbSqlTable.Remove(sbSqlTable.Length - 1, 1));
+                    sbSql.Append(sbSqlWhere.Remove(sbSqlWhere.Length - 1, 1));
                     sbSql.Append(")");
                     break;
                 case TSqlTypes.get:
                 case TSqlTypes.list:
                     sbSql.Append(Environment.NewLine);
-                    // Get and list share this tail. List never fills sbSqlTable, so it selects
+                    // Get and list share this tail. List never fills sbSqlWhere, so it selects
                     // every row.
                     sbSql.AppendFormat("FROM [{0}] ", sTableName);
-                    sbSql.Append(sbSqlTable);
+                    sbSql.Append(sbSqlWhere);
                     break;
                 default:
                     sbSql.Append(Environment.NewLine);
-                    sbSql.Append(sbSqlTable);
+                    sbSql.Append(sbSqlWhere);
                     break;
             }
 
