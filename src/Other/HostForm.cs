@@ -70,8 +70,7 @@ namespace MeldeLia.Tools.Developer.Other
             // raised.
             if (this.InvokeRequired)
             {
-                AsyncCallback method = new AsyncCallback(this.CompleteInvoke);
-                base.Invoke(method, new object[] { result });
+                base.Invoke(new AsyncCallback(this.CompleteInvoke), new object[] { result });
             }
             else
             {
@@ -317,8 +316,8 @@ namespace MeldeLia.Tools.Developer.Other
         {
             // Counts down from the selection size so each progress message shows how many items
             // are left, including the current one. For example, with 3 selected the messages read
-            // 3, 2, 1, because num-- passes the value before decrementing.
-            int num = this._selectObject.Count;
+            // 3, 2, 1, because task-- passes the value before decrementing.
+            int task = this._selectObject.Count;
             // Clears the shared buffer before each run. The same StringBuilder instance is handed
             // to the event subscribers in CompleteInvoke, so text from the previous run would
             // otherwise be carried into the new output.
@@ -327,7 +326,7 @@ namespace MeldeLia.Tools.Developer.Other
             {
                 case ScriptType.CSharp:
                 {
-                    CSharpGenerate generate = new CSharpGenerate();
+                    CSharpGenerate cSharpGenerate = new CSharpGenerate();
                     this._sbScript.AppendFormat("/*------------------------------------{0}", Environment.NewLine);
                     this._sbScript.AppendFormat("--用途：{0}", Environment.NewLine);
                     this._sbScript.AppendFormat("--说明：Developer Assistant {0}", Environment.NewLine);
@@ -339,26 +338,26 @@ namespace MeldeLia.Tools.Developer.Other
                     // The opening and closing braces wrap every generated class in a single
                     // namespace block.
                     this._sbScript.Append("{");
-                    foreach (object obj2 in this._selectObject)
+                    foreach (object selected in this._selectObject)
                     {
                         string infoName = "";
                         ColumnCollection columns = null;
                         // An object that is neither a Table nor a View leaves infoName empty and
                         // columns null. Both are still passed to the generator.
-                        if (obj2 is Microsoft.SqlServer.Management.Smo.Table)
+                        if (selected is Microsoft.SqlServer.Management.Smo.Table)
                         {
-                            Microsoft.SqlServer.Management.Smo.Table table = obj2 as Microsoft.SqlServer.Management.Smo.Table;
+                            Microsoft.SqlServer.Management.Smo.Table table = selected as Microsoft.SqlServer.Management.Smo.Table;
                             infoName = table.Name;
                             columns = table.Columns;
                         }
-                        else if (obj2 is Microsoft.SqlServer.Management.Smo.View)
+                        else if (selected is Microsoft.SqlServer.Management.Smo.View)
                         {
-                            Microsoft.SqlServer.Management.Smo.View view = obj2 as Microsoft.SqlServer.Management.Smo.View;
+                            Microsoft.SqlServer.Management.Smo.View view = selected as Microsoft.SqlServer.Management.Smo.View;
                             infoName = view.Name;
                             columns = view.Columns;
                         }
-                        this.ScriptInfo(infoName, num--);
-                        this._sbScript.Append(generate.Generate(columns, infoName));
+                        this.ScriptInfo(infoName, task--);
+                        this._sbScript.Append(cSharpGenerate.Generate(columns, infoName));
                     }
                     this._sbScript.Append("}");
                     this._sbScript.Append(Environment.NewLine);
@@ -366,72 +365,72 @@ namespace MeldeLia.Tools.Developer.Other
                 }
                 case ScriptType.ActionConfig:
                 {
-                    ActionGenerate generate2 = new ActionGenerate();
+                    ActionGenerate actionGenerate = new ActionGenerate();
                     // This cast only succeeds if every selected object is a StoredProcedure. Any
                     // other tagged object causes CopyTo to throw, in which case CompleteInvoke
                     // shows the error instead of a script. The XML button is enabled once the first
                     // matching selected item is a procedure.
-                    Microsoft.SqlServer.Management.Smo.StoredProcedure[] array = new Microsoft.SqlServer.Management.Smo.StoredProcedure[this._selectObject.Count];
-                    this._selectObject.CopyTo(array, 0);
+                    Microsoft.SqlServer.Management.Smo.StoredProcedure[] procedures = new Microsoft.SqlServer.Management.Smo.StoredProcedure[this._selectObject.Count];
+                    this._selectObject.CopyTo(procedures, 0);
                     // The generator reports progress through ScriptInfo, which marshals itself to
                     // the UI thread.
-                    generate2.OnGenerate += new Components.Delegates.BuildScriptInfo(this.ScriptInfo);
-                    this._sbScript.Append(generate2.Generate(array));
+                    actionGenerate.OnGenerate += new Components.Delegates.BuildScriptInfo(this.ScriptInfo);
+                    this._sbScript.Append(actionGenerate.Generate(procedures));
                     break;
                 }
                 case ScriptType.TSQL:
                 {
-                    SqlGenerate generate4 = new SqlGenerate();
-                    foreach (object obj4 in this._selectObject)
+                    SqlGenerate sqlGenerate = new SqlGenerate();
+                    foreach (object selected in this._selectObject)
                     {
-                        string str3 = "";
-                        ColumnCollection columnCollection = null;
-                        if (obj4 is Microsoft.SqlServer.Management.Smo.Table)
+                        string infoName = "";
+                        ColumnCollection columns = null;
+                        if (selected is Microsoft.SqlServer.Management.Smo.Table)
                         {
-                            Microsoft.SqlServer.Management.Smo.Table table3 = obj4 as Microsoft.SqlServer.Management.Smo.Table;
-                            str3 = table3.Name;
-                            columnCollection = table3.Columns;
+                            Microsoft.SqlServer.Management.Smo.Table table = selected as Microsoft.SqlServer.Management.Smo.Table;
+                            infoName = table.Name;
+                            columns = table.Columns;
                         }
-                        else if (obj4 is Microsoft.SqlServer.Management.Smo.View)
+                        else if (selected is Microsoft.SqlServer.Management.Smo.View)
                         {
-                            Microsoft.SqlServer.Management.Smo.View view3 = obj4 as Microsoft.SqlServer.Management.Smo.View;
-                            str3 = view3.Name;
-                            columnCollection = view3.Columns;
+                            Microsoft.SqlServer.Management.Smo.View view = selected as Microsoft.SqlServer.Management.Smo.View;
+                            infoName = view.Name;
+                            columns = view.Columns;
                         }
-                        this.ScriptInfo(str3, num--);
-                        this._sbScript.Append(generate4.Generate(TSqlTypes.insert, columnCollection, str3));
-                        this._sbScript.Append(generate4.Generate(TSqlTypes.update, columnCollection, str3));
-                        this._sbScript.Append(generate4.Generate(TSqlTypes.delete, columnCollection, str3));
-                        this._sbScript.Append(generate4.Generate(TSqlTypes.get, columnCollection, str3));
-                        this._sbScript.Append(generate4.Generate(TSqlTypes.list, columnCollection, str3));
+                        this.ScriptInfo(infoName, task--);
+                        this._sbScript.Append(sqlGenerate.Generate(TSqlTypes.insert, columns, infoName));
+                        this._sbScript.Append(sqlGenerate.Generate(TSqlTypes.update, columns, infoName));
+                        this._sbScript.Append(sqlGenerate.Generate(TSqlTypes.delete, columns, infoName));
+                        this._sbScript.Append(sqlGenerate.Generate(TSqlTypes.get, columns, infoName));
+                        this._sbScript.Append(sqlGenerate.Generate(TSqlTypes.list, columns, infoName));
                     }
                     break;
                 }
                 case ScriptType.StoredProcedure:
                 {
-                    SpGenerate generate3 = new SpGenerate();
-                    foreach (object obj3 in this._selectObject)
+                    SpGenerate spGenerate = new SpGenerate();
+                    foreach (object selected in this._selectObject)
                     {
-                        string str2 = "";
-                        ColumnCollection columns3 = null;
-                        if (obj3 is Microsoft.SqlServer.Management.Smo.Table)
+                        string infoName = "";
+                        ColumnCollection columns = null;
+                        if (selected is Microsoft.SqlServer.Management.Smo.Table)
                         {
-                            Microsoft.SqlServer.Management.Smo.Table table2 = obj3 as Microsoft.SqlServer.Management.Smo.Table;
-                            str2 = table2.Name;
-                            columns3 = table2.Columns;
+                            Microsoft.SqlServer.Management.Smo.Table table = selected as Microsoft.SqlServer.Management.Smo.Table;
+                            infoName = table.Name;
+                            columns = table.Columns;
                         }
-                        else if (obj3 is Microsoft.SqlServer.Management.Smo.View)
+                        else if (selected is Microsoft.SqlServer.Management.Smo.View)
                         {
-                            Microsoft.SqlServer.Management.Smo.View view2 = obj3 as Microsoft.SqlServer.Management.Smo.View;
-                            str2 = view2.Name;
-                            columns3 = view2.Columns;
+                            Microsoft.SqlServer.Management.Smo.View view = selected as Microsoft.SqlServer.Management.Smo.View;
+                            infoName = view.Name;
+                            columns = view.Columns;
                         }
-                        this.ScriptInfo(str2, num--);
-                        this._sbScript.Append(generate3.Generate(StoredProcedureTypes.insert, columns3, str2));
-                        this._sbScript.Append(generate3.Generate(StoredProcedureTypes.update, columns3, str2));
-                        this._sbScript.Append(generate3.Generate(StoredProcedureTypes.delete, columns3, str2));
-                        this._sbScript.Append(generate3.Generate(StoredProcedureTypes.get, columns3, str2));
-                        this._sbScript.Append(generate3.Generate(StoredProcedureTypes.list, columns3, str2));
+                        this.ScriptInfo(infoName, task--);
+                        this._sbScript.Append(spGenerate.Generate(StoredProcedureTypes.insert, columns, infoName));
+                        this._sbScript.Append(spGenerate.Generate(StoredProcedureTypes.update, columns, infoName));
+                        this._sbScript.Append(spGenerate.Generate(StoredProcedureTypes.delete, columns, infoName));
+                        this._sbScript.Append(spGenerate.Generate(StoredProcedureTypes.get, columns, infoName));
+                        this._sbScript.Append(spGenerate.Generate(StoredProcedureTypes.list, columns, infoName));
                     }
                     break;
                 }
@@ -541,8 +540,7 @@ namespace MeldeLia.Tools.Developer.Other
         {
             if (this.InvokeRequired)
             {
-                Components.Delegates.BuildScriptInfo method = new Components.Delegates.BuildScriptInfo(this.ScriptInfo);
-                base.Invoke(method, new object[] { info, task });
+                base.Invoke(new Components.Delegates.BuildScriptInfo(this.ScriptInfo), new object[] { info, task });
             }
             else
             {
@@ -559,7 +557,7 @@ namespace MeldeLia.Tools.Developer.Other
                 {
                     // Shows each parameter as name, type(max length) and direction, for example
                     // "@id int(4) input".
-                    ListViewItem item = new ListViewItem(string.Format("{0} {1}({2}) {3}", new object[] { parameter.Name, parameter.DataType.Name, parameter.DataType.MaximumLength, parameter.IsOutputParameter ? "output" : "input" }), node.ImageIndex);
+                    ListViewItem item = new ListViewItem(string.Format("{0} {1}({2}) {3}", parameter.Name, parameter.DataType.Name, parameter.DataType.MaximumLength, parameter.IsOutputParameter ? "output" : "input"), node.ImageIndex);
                     this.listView.Items.Add(item);
                 }
             }
@@ -578,8 +576,8 @@ namespace MeldeLia.Tools.Developer.Other
                 {
                     foreach (Column column in columns)
                     {
-                        ListViewItem item2 = new ListViewItem(string.Format("{0} {1}({2}) {3}", new object[] { column.Name, column.DataType.Name, column.DataType.MaximumLength, column.Nullable ? "null" : "not null" }), node.ImageIndex);
-                        this.listView.Items.Add(item2);
+                        ListViewItem item = new ListViewItem(string.Format("{0} {1}({2}) {3}", column.Name, column.DataType.Name, column.DataType.MaximumLength, column.Nullable ? "null" : "not null"), node.ImageIndex);
+                        this.listView.Items.Add(item);
                     }
                 }
             }
