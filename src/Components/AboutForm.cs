@@ -9,28 +9,28 @@ namespace MeldeLia.Tools.Developer.Components
 			InitializeComponent();
 			Assembly assembly = Assembly.GetExecutingAssembly();
 
-			object[] obj = assembly.GetCustomAttributes(true);
-			AssemblyName n = assembly.GetName();
-			this.labVersion.Text = n.Version.ToString();
+			object[] attributes = assembly.GetCustomAttributes(true);
+			AssemblyName assemblyName = assembly.GetName();
+			this.labVersion.Text = assemblyName.Version.ToString();
 			this.labFramework.Text = assembly.ImageRuntimeVersion;
-			for (int i = 0; i < obj.Length; i++)
+			for (int i = 0; i < attributes.Length; i++)
 			{
-				PropertyInfo[] propertys = obj[i].GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
-				foreach (PropertyInfo property in propertys)
+				PropertyInfo[] properties = attributes[i].GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
+				foreach (PropertyInfo property in properties)
 				{
 					try
 					{
 						if (property.Name == "Product")
 						{
-							this.labName.Text=property.GetValue(obj[i],null).ToString();
+							this.labName.Text=property.GetValue(attributes[i],null).ToString();
 						}
 						if (property.Name == "Copyright")
 						{
-							this.labCopyright.Text = property.GetValue(obj[i], null).ToString()+"  保留所有权利";
+							this.labCopyright.Text = property.GetValue(attributes[i], null).ToString()+"  保留所有权利";
 						}
 						if (property.Name == "Company")
 						{
-							this.labCompany.Text=property.GetValue(obj[i],null).ToString();
+							this.labCompany.Text=property.GetValue(attributes[i],null).ToString();
 						}
                     }
                     catch

@@ -355,26 +355,26 @@ namespace MeldeLia.Tools.Developer.Components
             {
                 for (int x = 0; x <= inTreeNode.Nodes.Count - 1; x++)
                 {
-                    var sub = inTreeNode.Nodes[x];
-                    var s = (XmlElement)sub.Tag;
-                    XmlElement xEl = inXmlNode.OwnerDocument.CreateElement(s.Name);
+                    var tChild = inTreeNode.Nodes[x];
+                    var xChild = (XmlElement)tChild.Tag;
+                    XmlElement xEl = inXmlNode.OwnerDocument.CreateElement(xChild.Name);
 
                     XmlNode xN = inXmlNode.AppendChild(xEl);
                     // Only its own text nodes; its child elements bring their own text.
-                    xN.InnerText = string.Concat(s.SelectNodes("text()").Cast<XmlNode>().Select(t => t.Value));
+                    xN.InnerText = string.Concat(xChild.SelectNodes("text()").Cast<XmlNode>().Select(t => t.Value));
 
-                    for (int y = 0; y <= s.Attributes.Count - 1; y++)
+                    for (int y = 0; y <= xChild.Attributes.Count - 1; y++)
                     {
-                        XmlAttribute xAttB = inXmlNode.OwnerDocument.CreateAttribute(s.Attributes[y].Name);
-                        xAttB.Value = s.Attributes[y].Value;
+                        XmlAttribute xAttB = inXmlNode.OwnerDocument.CreateAttribute(xChild.Attributes[y].Name);
+                        xAttB.Value = xChild.Attributes[y].Value;
                         xN.Attributes.Append(xAttB);
                     }
 
                     if (onSaveNode != null)
-                        xN = onSaveNode(sub, xN);
+                        xN = onSaveNode(tChild, xN);
 
-                    if (sub.Nodes.Count > 0)
-                        AddXmlNode(sub, xN);
+                    if (tChild.Nodes.Count > 0)
+                        AddXmlNode(tChild, xN);
                 }
             }
             else

@@ -38,8 +38,8 @@ namespace MeldeLia.Tools.Developer.Components.Model
 			int i = 0;
 			while (index == -1 && i < Count)
 			{
-				FileStat lClumnInfo = this[i];
-				if (lClumnInfo.Name == aFileStatName)
+				FileStat lFileStat = this[i];
+				if (lFileStat.Name == aFileStatName)
 				{
 					index = i; 
 				}
